@@ -6,18 +6,14 @@ using System.Diagnostics;
 using System.Runtime.InteropServices;
 using System.ServiceProcess;
 using System.Timers;
-using Intel.Dal.ApplicationSettingsRepository;
 using Microsoft.Win32;
-using Intel.Dal;
 using CPUOC_Background.Model;
 using System.Management;
 using System.Windows;
-using Intel.Rst;
 using Intel.Rst.ComLink;
-using RSTArchitecture;
-using Intel.Xtu.Monitor;
 using CPUOC_Background;
 using UnderVolting;
+using WinformTPStatus;
 
 namespace ConsoleCPUOC_Background
 {
@@ -506,9 +502,7 @@ namespace ConsoleCPUOC_Background
                 // entries cover 0x70 through 0xCF. The first 9 bytes of an entry are copied out as
                 // the name to compare against.
                 Array.Copy(_Data_WMI17, 16 * (7+i), CPUBrand, 0, 9);
-                // Calling ToString on a byte array gives the array's type name, not its bytes, so
-                // the Contains test below compares the processor name with that text.
-                String cpu_name = CPUBrand.ToString();
+                String cpu_name = Encoding.ASCII.GetString(CPUBrand);
                 if (name.Contains(cpu_name))
                 {
                     //ratio offset = 0x79, 0x89 + i*16
