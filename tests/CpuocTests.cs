@@ -75,7 +75,7 @@ namespace Tests
                 cpuoc2.Kill();
                 Assert.Equal(new[] { @"w_arg254^C:\Windows\System32\taskkill.exe /F /PID " + cpuoc2.Id }, machine.Log("PowerBiosServerLog"));
             }
-            Assert.Contains("CPUOC_BG, XTU to power mode 3 values.", machine.Log("OutLog"));
+            Assert.Contains("CPUOC_BG, ResetXTUInfo(), powerMode=3", machine.Log("OutLog"));
             Assert.Equal(Defaults, string.Join("|", machine.XtuValues()));
             var noDefault = Cpuoc(I7_9750H);
             noDefault.Run("001", "1 0 1 0 2 0");

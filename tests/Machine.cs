@@ -11,7 +11,7 @@ namespace Tests
     class Machine
     {
         static readonly string Top = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
-        public readonly string State = Path.Combine(Path.GetTempPath(), "tptools-" + Guid.NewGuid().ToString("N"));
+        public readonly string State = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "state", Guid.NewGuid().ToString("N"));
 
         public string Run(string part, string args)
         {

@@ -135,7 +135,7 @@ namespace ConsoleCPUOC_Background
 
         private static void ResetXTUInfo(int powerMode)
         {
-            DebugLog.WriteDbgLog2Outlog("CPUOC_BG, XTU to power mode " + powerMode + " values.");
+            DebugLog.WriteDbgLog2Outlog("CPUOC_BG, ResetXTUInfo(), powerMode=" + powerMode);
             SetDefaultRatioVRVoltageToXTU();
         }
 
