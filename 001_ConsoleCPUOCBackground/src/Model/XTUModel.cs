@@ -20,10 +20,6 @@ namespace CPUOC_Background.Model
 
         public int GetDefault(string name) => Controls.TryGetValue(name, out XtuControl control) ? control.Default : 0;
 
-        public void SetValue(string name, int value)
-        {
-            xtu.SetValue(name, value);
-            Controls[name].Value = value;
-        }
+        public void SetValue(string name, int value) => xtu.SetValue(name, value);
     }
 }
