@@ -37,6 +37,7 @@ namespace Tests
         [Theory]
         [InlineData("0 0", I7_9750H, "XTU3SERVICE, exp|CPUOC_BG, xtu srv should be stopped.")]
         [InlineData("0 1", I7_13700HX, "XTU3SERVICE, exp|CPUOC_BG, xtu srv should be stopped.")]
+        [InlineData("0 1", "12th Gen Intel(R) Core(TM) i7-1260P", "XTU3SERVICE, exp|CPUOC_BG, xtu srv should be stopped.")]
         [InlineData("1 0", I7_13700HX, "CPUOC_BG, xtu srv should be stopped.")]
         [InlineData("0 1", I7_9750H, "XTU3SERVICE, exp|CPUOC_BG, Lock wait for CC30_BG")]
         [InlineData("1 1", I7_13700HX, "XTU3SERVICE, exp|CPUOC_BG, Lock wait for CC30_BG")]

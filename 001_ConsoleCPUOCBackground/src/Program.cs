@@ -158,11 +158,12 @@ namespace ConsoleCPUOC_Background
                         string str = System.Text.RegularExpressions.Regex.Replace(dash_split[1], "[^0-9]", "");
 
                         // The generation is taken from the leading digits of the model number. A
-                        // four-digit model like "9750" gives 9, and a five-digit model like
-                        // "13700" gives 13. Any other length is converted in full.
+                        // four-digit model like "9750" gives 9, one starting with 1 like "1260"
+                        // gives 12, and a five-digit model like "13700" gives 13. Any other length
+                        // is converted in full.
                         if (str.Length == 4)
                         {
-                            str = str.Remove(1);
+                            str = str.Remove(str.StartsWith("1") ? 2 : 1);
                         }
                         else if (str.Length == 5)
                         {
