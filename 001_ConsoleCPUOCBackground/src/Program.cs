@@ -459,7 +459,7 @@ namespace ConsoleCPUOC_Background
         {
             string args = "";
             string processName = System.IO.Path.GetFileNameWithoutExtension(name);
-            Process[] prs = Process.GetProcesses();
+            Process[] prs = Process.GetProcessesByName(processName);
             foreach (Process pr in prs)
             {
                 if (pr.ProcessName.ToString().Equals(processName))
