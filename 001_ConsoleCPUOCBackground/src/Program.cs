@@ -188,6 +188,8 @@ namespace ConsoleCPUOC_Background
                 //Set xtu status to STOP
                 ServiceController[] services = ServiceController.GetServices();
                 ServiceController service = services.FirstOrDefault(s => s.ServiceName == "XTU3SERVICE");
+                foreach (ServiceController s in services)
+                    s.Dispose();
                 if (service == null)
                 {
                     DebugLog.WriteDbgLog2Outlog("XTU3SERVICE Service not found");
@@ -196,10 +198,12 @@ namespace ConsoleCPUOC_Background
                 // The lookup above only checks that the service exists. A fresh controller is then
                 // built by name to send the stop, and a failure such as the service already being
                 // stopped is only logged.
-                ServiceController xtuService = new ServiceController();
-                xtuService.ServiceName = "XTU3SERVICE";
-                DebugLog.WriteDbgLog2Outlog("XTU3SERVICE stop");
-                xtuService.Stop();
+                using (ServiceController xtuService = new ServiceController())
+                {
+                    xtuService.ServiceName = "XTU3SERVICE";
+                    DebugLog.WriteDbgLog2Outlog("XTU3SERVICE stop");
+                    xtuService.Stop();
+                }
             }
             catch (Exception exp)
             {

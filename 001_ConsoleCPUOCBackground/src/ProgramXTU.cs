@@ -22,11 +22,13 @@ namespace ConsoleCPUOC_Background
         {
             try
             {
-                ServiceController xtuService = new ServiceController("XTU3SERVICE");
-                if (xtuService.Status == ServiceControllerStatus.Stopped)
+                using (ServiceController xtuService = new ServiceController("XTU3SERVICE"))
                 {
-                    DebugLog.WriteDbgLog2Outlog("XTU3SERVICE start");
-                    xtuService.Start();
+                    if (xtuService.Status == ServiceControllerStatus.Stopped)
+                    {
+                        DebugLog.WriteDbgLog2Outlog("XTU3SERVICE start");
+                        xtuService.Start();
+                    }
                 }
             }
             catch (Exception exp)
@@ -39,7 +41,8 @@ namespace ConsoleCPUOC_Background
         {
             try
             {
-                new ServiceController("XTU3SERVICE").WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromSeconds(30));
+                using (ServiceController xtuService = new ServiceController("XTU3SERVICE"))
+                    xtuService.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromSeconds(30));
                 DebugLog.WriteDbgLog2Outlog("XTU3SERVICE running");
             }
             catch (Exception exp)

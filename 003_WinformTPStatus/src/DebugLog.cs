@@ -13,12 +13,14 @@ namespace WinformTPStatus
                 return;
             }
             // The source and log pair here differs from the one used for the other log.
-            EventLog ent = new EventLog
+            using (EventLog ent = new EventLog
             {
                 Source = "PowerBIOSServer_Out",
                 Log = "OutLog"
-            };
-            ent.WriteEntry(log);
+            })
+            {
+                ent.WriteEntry(log);
+            }
         }
 
         public static void WriteDbgLog2Inlog(string log)
@@ -27,12 +29,14 @@ namespace WinformTPStatus
             {
                 return;
             }
-            EventLog ent = new EventLog
+            using (EventLog ent = new EventLog
             {
                 Source = "PowerBiosServerSource",
                 Log = "PowerBiosServerLog"
-            };
-            ent.WriteEntry(log);
+            })
+            {
+                ent.WriteEntry(log);
+            }
         }
     }
 }
