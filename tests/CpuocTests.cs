@@ -27,10 +27,10 @@ namespace Tests
         public void SixArgumentsAreReadInOrderOtherCountsKeepDefaults()
         {
             var six = Cpuoc();
-            six.Run("001", "1 1 1 0 3 7");
+            six.Run("ConsoleCPUOC_Background", "1 1 1 0 3 7");
             Assert.Equal("CPUOC_BG, _InitType=1, _WMI122Bit23=1, _WMI16Bit6=1, _BiosLoadDefault=0, _CurrentPowerMode=3, _CustomId=7", six.Log("OutLog")[0]);
             var three = Cpuoc();
-            three.Run("001", "1 1 1");
+            three.Run("ConsoleCPUOC_Background", "1 1 1");
             Assert.Equal(new[] { "CPUOC_BG argument error.", "CPUOC_BG, _InitType=0, _WMI122Bit23=0, _WMI16Bit6=0, _BiosLoadDefault=0, _CurrentPowerMode=0, _CustomId=0" }, three.Log("OutLog").Take(2));
         }
 
@@ -44,7 +44,7 @@ namespace Tests
         public void XtuServiceIsStoppedByBits23And6AndGeneration(string bits23And6, string processor, string steps)
         {
             var machine = Cpuoc(processor);
-            machine.Run("001", "1 " + bits23And6 + " 0 2 0");
+            machine.Run("ConsoleCPUOC_Background", "1 " + bits23And6 + " 0 2 0");
             Assert.Equal(steps, string.Join("|", machine.Log("OutLog").Skip(1).Take(2).Select(l => l.Split('=')[0])));
         }
 
@@ -52,12 +52,12 @@ namespace Tests
         public void LockIsTakenBeforePlatformCheckAndHeldOnEarlyEnds()
         {
             var amd = Cpuoc("AMD Ryzen 9 7945HX");
-            amd.Run("001", "1 1 1 0 2 0");
+            amd.Run("ConsoleCPUOC_Background", "1 1 1 0 2 0");
             Assert.Equal(new[] { "CPUOC_BG, SetLockForWaitingCC30_BG = True", "CPUOC_BG, CheckPlatformCompatibility, CPU_NAME=AMD Ryzen 9 7945HX", "CPUOC_BG, CheckPlatformCompatibility = false" }, amd.Log("OutLog").Skip(3));
             Assert.Equal(1, amd.AppSetting(7, 0x10));
             var notReady = Cpuoc();
             File.Delete(Path.Combine(notReady.State, "xtu_controls"));
-            notReady.Run("001", "1 1 1 0 2 0");
+            notReady.Run("ConsoleCPUOC_Background", "1 1 1 0 2 0");
             Assert.Equal("CPUOC_BG, LoadingDataFromXTU, XTU is not ready.", notReady.Log("OutLog").Last());
             Assert.Equal(1, notReady.AppSetting(7, 0x10));
         }
@@ -72,14 +72,14 @@ namespace Tests
             File.Copy("/bin/sleep", cpuoc2Path);
             using (Process cpuoc2 = Process.Start(new ProcessStartInfo(cpuoc2Path, "30") { UseShellExecute = false }))
             {
-                machine.Run("001", "1 0 1 0 2 0");
+                machine.Run("ConsoleCPUOC_Background", "1 0 1 0 2 0");
                 cpuoc2.Kill();
                 Assert.Equal(new[] { @"w_arg254^C:\Windows\System32\taskkill.exe /F /PID " + cpuoc2.Id }, machine.Log("PowerBiosServerLog"));
             }
             Assert.Contains("CPUOC_BG, ResetXTUInfo(), powerMode=3", machine.Log("OutLog"));
             Assert.Equal(Defaults, string.Join("|", machine.XtuValues()));
             var noDefault = Cpuoc(I7_9750H);
-            noDefault.Run("001", "1 0 1 0 2 0");
+            noDefault.Run("ConsoleCPUOC_Background", "1 0 1 0 2 0");
             Assert.Contains("_Data_WMI18[0xD0]=0, CPUCore1WithDefaultValue=False", noDefault.Log("OutLog"));
             Assert.Equal("CoreRatio 40", noDefault.XtuValues()[0]);
         }
@@ -95,7 +95,7 @@ namespace Tests
         {
             var machine = Cpuoc(I7_13700HX, ac, savedFlag);
             machine.AppSettings(6, 0xFC, offset);
-            machine.Run("001", "1 1 1 " + loadDefaultAndMode + " 0");
+            machine.Run("ConsoleCPUOC_Background", "1 1 1 " + loadDefaultAndMode + " 0");
             Assert.Contains(step, machine.Log("OutLog"));
             Assert.Equal(xtuValues, string.Join("|", machine.XtuValues()));
             Assert.Equal(1, machine.AppSetting(7, 0x0F));
@@ -112,7 +112,7 @@ namespace Tests
         public void Flow2AppliesValuesByAcLoadDefaultModeAndOcEnable(string ac, string bitsLoadDefaultAndMode, string step, string xtuValues, byte savedFlagAfter)
         {
             var machine = Cpuoc(I7_9750H, ac, 1);
-            machine.Run("001", "2 " + bitsLoadDefaultAndMode + " 0");
+            machine.Run("ConsoleCPUOC_Background", "2 " + bitsLoadDefaultAndMode + " 0");
             Assert.Contains(step, machine.Log("OutLog"));
             Assert.Equal(xtuValues, string.Join("|", machine.XtuValues()));
             Assert.Equal(savedFlagAfter, machine.AppSetting(6, 0x20));
@@ -123,7 +123,7 @@ namespace Tests
         public void ReadyAfterVersionCheckEventLogAndLockRelease()
         {
             var machine = Cpuoc();
-            machine.Run("001", "1 1 1 0 1 0");
+            machine.Run("ConsoleCPUOC_Background", "1 1 1 0 1 0");
             string[] log = machine.Log("OutLog");
             Assert.Equal(new[] { "CPUOC_BG, XTU Version: 7.14.0.0", "CPUOC_BG, InitialEventLog, inlog=PowerBiosServerLog", "CPUOC_BG, SetLockForWaitingCC30_BG = False", "CPUOC_BG OnReady" }, log.Skip(log.Length - 4));
             Assert.Equal(0, machine.AppSetting(7, 0x10));
@@ -134,14 +134,14 @@ namespace Tests
         {
             var match = Cpuoc();
             match.Package(17, 0x90, Encoding.ASCII.GetBytes("i7-13700H\u0003"));
-            match.Run("001", "1 1 1 0 2 0");
+            match.Run("ConsoleCPUOC_Background", "1 1 1 0 2 0");
             Assert.Contains("CheckCPUOCDefault, Ratio Offset =3", match.Log("OutLog"));
             Assert.Equal(3, match.AppSetting(6, 0xFC));
             Assert.Equal("CoreRatio 48", match.XtuValues()[0]);
             var other = Cpuoc();
             other.Package(17, 0x70, Encoding.ASCII.GetBytes("i9-13900H\u0003"));
             other.AppSettings(6, 0xFC, 5);
-            other.Run("001", "1 1 1 0 2 0");
+            other.Run("ConsoleCPUOC_Background", "1 1 1 0 2 0");
             Assert.Contains("CheckCPUOCDefault, Ratio Offset =0", other.Log("OutLog"));
             Assert.Equal(5, other.AppSetting(6, 0xFC));
         }

@@ -19,10 +19,10 @@ namespace Tests
         public void NoArgumentReportsStateToOutLog()
         {
             var on = Touchpad(1);
-            on.Run("003", "");
+            on.Run("WinformTPStatus", "");
             Assert.Equal(new[] { "GTP^1^1" }, on.Log("OutLog"));
             var missing = Touchpad(null);
-            missing.Run("003", "");
+            missing.Run("WinformTPStatus", "");
             Assert.Equal(new[] { "GTP^0^1" }, missing.Log("OutLog"));
         }
 
@@ -30,25 +30,25 @@ namespace Tests
         public void ZeroArgumentReportsStateToOutLog()
         {
             var on = Touchpad(1);
-            on.Run("003", "0");
+            on.Run("WinformTPStatus", "0");
             Assert.Equal(new[] { "GTP^1^0" }, on.Log("OutLog"));
             var off = Touchpad(0);
-            off.Run("003", "0");
+            off.Run("WinformTPStatus", "0");
             Assert.Equal(new[] { "GTP^0^0" }, off.Log("OutLog"));
         }
 
         [Fact]
         public void MsTogglesOnlyAnEnabledTouchpad()
         {
-            Assert.Equal(KeysSent, Touchpad(1).Run("003", "ms"));
-            Assert.Equal("", Touchpad(0).Run("003", "ms"));
+            Assert.Equal(KeysSent, Touchpad(1).Run("WinformTPStatus", "ms"));
+            Assert.Equal("", Touchpad(0).Run("WinformTPStatus", "ms"));
         }
 
         [Fact]
         public void ReTogglesOnlyADisabledTouchpad()
         {
-            Assert.Equal(KeysSent, Touchpad(0).Run("003", "re"));
-            Assert.Equal("", Touchpad(1).Run("003", "re"));
+            Assert.Equal(KeysSent, Touchpad(0).Run("WinformTPStatus", "re"));
+            Assert.Equal("", Touchpad(1).Run("WinformTPStatus", "re"));
         }
 
         [Fact]
@@ -56,7 +56,7 @@ namespace Tests
         {
             var machine = Touchpad(1);
             Directory.CreateDirectory(machine.State + "/eventlog");
-            Assert.Equal("", machine.Run("003", ""));
+            Assert.Equal("", machine.Run("WinformTPStatus", ""));
             Assert.Empty(machine.Log("OutLog"));
         }
     }
