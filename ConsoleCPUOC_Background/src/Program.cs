@@ -313,16 +313,16 @@ namespace ConsoleCPUOC_Background
 
         public static void GetWMI18Package()
         {
-            Byte[] CCCInfo = new Byte[256];           
+            Byte[] _Data_WMI18 = new Byte[256];           
             //Check if CPU_0 is 0, that means BIOS-Load-Default
-            CCCInfo = DCHU.GetWMIPackage(18);
+            _Data_WMI18 = DCHU.GetWMIPackage(18);
             // Byte 0xD0 of package 18 is nonzero when CPU core 1 holds its default value, which
             // tells the caller a BIOS load-default took place.
-            if (CCCInfo[0xD0] != 0)
+            if (_Data_WMI18[0xD0] != 0)
                 CPUCore1WithDefaultValue = true;
             else
                 CPUCore1WithDefaultValue = false;
-            DebugLog.WriteDbgLog2Outlog("_Data_WMI18[0xD0]=" + CCCInfo[0xD0].ToString() + ", CPUCore1WithDefaultValue=" + CPUCore1WithDefaultValue);
+            DebugLog.WriteDbgLog2Outlog("_Data_WMI18[0xD0]=" + _Data_WMI18[0xD0].ToString() + ", CPUCore1WithDefaultValue=" + CPUCore1WithDefaultValue);
         }
 
         #region Initial Flad's Timer

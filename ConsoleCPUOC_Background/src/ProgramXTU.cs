@@ -69,8 +69,8 @@ namespace ConsoleCPUOC_Background
 
         private static void CheckUnderVoltingController()
         {
-            IsCoreVoltageReadable = UnderVoltingController.IsCoreVoltageTunable();
-            DebugLog.WriteDbgLog2Outlog("CPUOC_BG, UnderVoltingController, IsCoreVoltageTunable=" + IsCoreVoltageReadable);
+            IsCoreVoltageReadable = UnderVoltingController.IsCoreVoltageReadable();
+            DebugLog.WriteDbgLog2Outlog("CPUOC_BG, UnderVoltingController, IsCoreVoltageReadable=" + IsCoreVoltageReadable);
         }
 
         private static bool LoadingDataFromXTU()

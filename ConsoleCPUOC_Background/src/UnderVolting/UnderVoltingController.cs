@@ -6,6 +6,6 @@ namespace UnderVolting
     public class UnderVoltingController
     {
         // The core voltage may be tuned when XTU offers its control.
-        public static bool IsCoreVoltageTunable() => new XtuClient().GetControls().Any(c => c.Name == "CoreVoltage");
+        public static bool IsCoreVoltageReadable() => new XtuClient().GetControls().Any(c => c.Name == "CoreVoltage");
     }
 }
