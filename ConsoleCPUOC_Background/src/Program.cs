@@ -313,9 +313,8 @@ namespace ConsoleCPUOC_Background
 
         public static void GetWMI18Package()
         {
-            Byte[] _Data_WMI18 = new Byte[256];           
             //Check if CPU_0 is 0, that means BIOS-Load-Default
-            _Data_WMI18 = DCHU.GetWMIPackage(18);
+            Byte[] _Data_WMI18 = DCHU.GetWMIPackage(18);
             // Byte 0xD0 of package 18 is nonzero when CPU core 1 holds its default value, which
             // tells the caller a BIOS load-default took place.
             if (_Data_WMI18[0xD0] != 0)
@@ -441,8 +440,7 @@ namespace ConsoleCPUOC_Background
 
         public static void SetIsSavedFlag(int v)
         {
-            Byte[] OCSaveValue = new Byte[4];
-            OCSaveValue = BitConverter.GetBytes(v);
+            Byte[] OCSaveValue = BitConverter.GetBytes(v);
             // The length is 1, so only the lowest byte of v is stored. GetIsSavedFlag reads back
             // that single byte, 0 to 255.
             DCHU.WriteAppSettings(0x0006, 0x0020, 0x0001, ref OCSaveValue[0]);
@@ -452,8 +450,7 @@ namespace ConsoleCPUOC_Background
         {
             Byte[] OCOriValue = new Byte[4];
             DCHU.ReadAppSettings(0x0006, 0x0020, 0x0001, ref OCOriValue[0]);
-            int IsSaved_value = BitConverter.ToInt32(OCOriValue, 0);
-            return IsSaved_value;
+            return BitConverter.ToInt32(OCOriValue, 0);
         }
 
         #endregion
@@ -466,7 +463,7 @@ namespace ConsoleCPUOC_Background
             Process[] prs = Process.GetProcessesByName(processName);
             foreach (Process pr in prs)
             {
-                if (pr.ProcessName.ToString().Equals(processName))
+                if (pr.ProcessName.Equals(processName))
                 {
                     args = "/F /PID " + pr.Id;
                     // This only logs a taskkill command line for every process matching the name
@@ -485,8 +482,7 @@ namespace ConsoleCPUOC_Background
             var name = registry_key.GetValue("ProcessorNameString").ToString();
             DebugLog.WriteDbgLog2Outlog("CheckCPUOCDefault, Current_CPU_NAME =" + name);
 
-            Byte[] _Data_WMI17 = new Byte[256];
-            _Data_WMI17 = DCHU.GetWMIPackage(17);
+            Byte[] _Data_WMI17 = DCHU.GetWMIPackage(17);
             /*
              * Start from 0x70, each CPU 16 bytes
             0x70 - 0x7F	13th Gen Intel(R) Core(TM) i9-13900HX	B0 00 00 00 02 00 00 FF 00 00 00 00 00 00 2B 00
