@@ -411,8 +411,7 @@ namespace ConsoleCPUOC_Background
                         // flag reads exactly 1. Any other flag value loads defaults.
                         if (enableOC && GetIsSavedFlag()==1)
                         {
-                            // The pause comes before pushing saved values; the shown code does not
-                            // give its reason.
+                            // The pause comes before pushing saved values.
                             System.Threading.Thread.Sleep(1000);
                             DebugLog.WriteDbgLog2Outlog("CPUOC_BG, Set OC Info to XTU From FnKey.");
                             SetToXTU();
